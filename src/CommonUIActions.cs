@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CommonUIActions : MonoBehaviour
+{
+
+    public void ShowMoreGames()
+    {
+    }
+}
