@@ -5,5 +5,6 @@ public class CommonUIActions : MonoBehaviour
 
     public void ShowMoreGames()
     {
+        AdManager.instance.ShowLCMoreGames();
     }
 }

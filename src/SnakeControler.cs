@@ -54,18 +54,22 @@ public class SnakeControler : MonoBehaviour
         if (Input.GetKeyDown(KeyCode.UpArrow))
         {
             this.targRotation = Vector3.zero;
+            this.direction = Quaternion.Euler(this.targRotation) * Vector3.up;
         }
         else if (Input.GetKeyDown(KeyCode.DownArrow))
         {
             this.targRotation = Vector3.forward * 180f;
+            this.direction = Quaternion.Euler(this.targRotation) * Vector3.up;
         }
         else if (Input.GetKeyDown(KeyCode.RightArrow))
         {
             this.targRotation = Vector3.forward * 270f;
+            this.direction = Quaternion.Euler(this.targRotation) * Vector3.up;
         }
         else if (Input.GetKeyDown(KeyCode.LeftArrow))
         {
             this.targRotation = Vector3.forward * 90f;
+            this.direction = Quaternion.Euler(this.targRotation) * Vector3.up;
         }
         if (Input.GetMouseButtonDown(0))
         {

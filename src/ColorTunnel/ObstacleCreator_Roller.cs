@@ -71,8 +71,8 @@ namespace ColorTunnel {
                 obstacle.transform.position -= Vector3.forward * (created * - this.gap);
                 obstacle.transform.SetParent(this.transform);
 
-                if (obstacle.GetComponent<Obstacle>()) {
-                    obstacle.GetComponent<Obstacle>().SetupSkin(0);
+                if (obstacle.GetComponent<Obstacle_Roller>()) {
+                    obstacle.GetComponent<Obstacle_Roller>().SetupSkin();
                 }
 
                 // The count is incremented before the coin check, so coins follow the 5th, 10th
