@@ -56,6 +56,7 @@ public class MenuTests : Play
         string second = RunPlayer(dir, "frames 70\nshow\n");
         Assert.Contains("coins 100", second);
         Assert.DoesNotContain("Claim", second);
+        Directory.Delete(dir, true);
     }
 
     [Fact]
