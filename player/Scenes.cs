@@ -27,7 +27,8 @@ public static class Scenes
         SoundManager sound = Services();
         GameObject world = World("World", boosterMat, false);
         GameObject tutorial = World("TutorialWorld", boosterMat, true);
-        UI(0, sound, world, tutorial, world);
+        GameObject challengeWorld = World("ChallengeWorld", boosterMat, false);
+        UI(0, sound, world, tutorial, challengeWorld);
     }
 
     static void RollerScene()

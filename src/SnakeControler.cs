@@ -82,8 +82,9 @@ public class SnakeControler : MonoBehaviour
             Debug.Log(" drag " + this.drag.normalized);
             this.startPoint = Vector3.zero;
             // The heading is the swipe direction (end minus start). A release without movement
-            // normalises to zero and stops the head.
-            this.direction = -this.drag.normalized;
+            // keeps the heading.
+            if (this.drag.magnitude > 0f)
+                this.direction = -this.drag.normalized;
         }
         // 57.29578 converts radians to degrees. For example, heading (0, 1) gives 90° around z.
         float angle = Mathf.Atan2(this.direction.y, this.direction.x) * 57.29578f;

@@ -269,7 +269,7 @@ public class UIHandler : MonoBehaviour
     public void Fail()
     {
         Debug.Log("Fail " + GameManager.Score + "  " + GameManager.isHelpLevel);
-        startTimer = true;
+        startTimer = totalContinues < 3;
         ShowScores();
 
 
@@ -489,6 +489,7 @@ public class UIHandler : MonoBehaviour
 
         else if (GameManager.isChallengeMode)
         {
+            ingameObj.SetActive(false);
             challengeGameObj.SetActive(true);
             _Manager = challengeGameObj.GetComponentInChildren<ColorTunnel.GameManager>();
             ColorTunnel.GameManager.GamePause = false;

@@ -117,6 +117,7 @@ public class MenuTests : Play
         Assert.Equal("Challenge 1   (Reward 50 coins)", ChallengeText("DetailTitle"));
         Assert.Equal("Suyrvive for 20 seconds", ChallengeText("Details"));
         Click("Start");
+        Assert.Single(Object.FindObjectsOfType<ball>());
         Assert.True(ChallangesHandler.instance.challengeUI.activeSelf);
         Assert.Equal("00:00:20", ChallengeText("ChallengeTimer"));
         Frames(65);

@@ -121,6 +121,8 @@ public class TunnelTests : Play
         Frames(65);
         Assert.True(PageOn(4));
         Assert.False(PageOn(2));
+        Frames(600);
+        Assert.Equal(1, UIHandler.totalFails);
     }
 
     [Fact]

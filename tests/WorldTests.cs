@@ -87,7 +87,7 @@ public class WorldTests : Play
         Assert.Equal(-0.05f, Step("key DownArrow").y, 3);
         Assert.Equal(0.05f, Step("key RightArrow").x, 3);
         Assert.Equal(0.05f, Step("key UpArrow").y, 3);
-        Assert.Equal(Vector3.zero, Step("swipe 0 0"));
+        Assert.Equal(0.05f, Step("swipe 0 0").y, 3);
     }
 
     [Fact]
