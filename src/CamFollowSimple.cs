@@ -20,7 +20,7 @@ public class CamFollowSimple : MonoBehaviour
 
     private void Start()
     {
-        this.thisCam = base.GetComponent<Camera>();
+        this.thisCam = GetComponent<Camera>();
     }
 
     private void LateUpdate()
@@ -72,7 +72,7 @@ public class CamFollowSimple : MonoBehaviour
                     }
                     // Plays clip 0 or 1 at random. Clip 2 is used for a fail.
                     SoundManager.obj.PlaySource2Clip(Random.Range(0, 2), 0f);
-                    if ((bool)ChallangesHandler.instance && GameManager.isChallengeMode)
+                    if (ChallangesHandler.instance && GameManager.isChallengeMode)
                     {
                         ChallangesHandler.instance.ChallengeCheck(hitInfo.transform.GetComponent<Obstacle>().skinIndex);
                     }
@@ -90,7 +90,7 @@ public class CamFollowSimple : MonoBehaviour
                 }
             }
             // A coin counts only if it carries an Obstacle component.
-            if (hitInfo.transform.CompareTag("Coin") && (bool)hitInfo.collider.GetComponent<Obstacle>())
+            if (hitInfo.transform.CompareTag("Coin") && hitInfo.collider.GetComponent<Obstacle>())
             {
                 hitInfo.collider.GetComponent<Obstacle>().DespawnMe();
                 GameManager.Instance.EmitEffect(GameManager.Instance.effect2, hitInfo.transform.position + Vector3.up * 0.5f + Vector3.forward * 10f, 0);

@@ -57,8 +57,8 @@ public class ChallangesHandler : MonoBehaviour {
       detailsTxt.text = "Collect " + _challanges[challengeLevel].targetsToKill + " ";
       // Random.Range with ints excludes the maximum, so the index is always valid for _colors.
       challengeCollectIndex = UnityEngine.Random.Range(0,ColorTunnel.GameManager.Instance._colors.Length);
-      targetcolor.color =  ColorTunnel.GameManager.Instance._colors[challengeCollectIndex];;
-       targetcolor2.color = ColorTunnel.GameManager.Instance._colors[challengeCollectIndex];;
+      targetcolor.color =  ColorTunnel.GameManager.Instance._colors[challengeCollectIndex];
+       targetcolor2.color = ColorTunnel.GameManager.Instance._colors[challengeCollectIndex];
     }
   }
 

@@ -25,7 +25,7 @@ public class SnakeControler : MonoBehaviour
         // the head, and SnakeShell.Start spaces them apart.
         for (int i = 0; i < this.totalShells; i++)
         {
-            GameObject shell = Object.Instantiate<GameObject>(this.snakeShell, this.transform.position, Quaternion.identity);
+            GameObject shell = Object.Instantiate(this.snakeShell, this.transform.position, Quaternion.identity);
             if (i == 0)
             {
                 shell.GetComponent<SnakeShell>().parent = this.transform;

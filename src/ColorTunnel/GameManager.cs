@@ -43,7 +43,7 @@ namespace ColorTunnel
 
         public void EmitEffect(ParticleSystem prefab, Vector3 pos, int colour)
         {
-            ParticleSystem particles = Object.Instantiate<ParticleSystem>(prefab, pos, Quaternion.identity);
+            ParticleSystem particles = Object.Instantiate(prefab, pos, Quaternion.identity);
             particles.startColor = this._colors[colour];
             Object.Destroy(particles.gameObject, 2f);
         }

@@ -166,7 +166,7 @@ namespace ColorTunnel
             this.loopIndex++;
             // Each placement is 35.5 further along z than the previous one, whichever set is
             // moved.
-            this.tunnelSets[this.currentSetIndex].transform.position = Vector3.forward * ((float)this.loopIndex * 35.5f);
+            this.tunnelSets[this.currentSetIndex].transform.position = Vector3.forward * (this.loopIndex * 35.5f);
             this.tunnelSets[this.currentSetIndex].GetComponent<ObstacleHandler>().InitTunnel();
             // The new bend target uses the range before it grows. The range then grows by 2 per
             // tunnel up to maxCurve, e.g. 4 → 6 → 8 → 10 → 10 with maxCurve 10.
@@ -180,7 +180,7 @@ namespace ColorTunnel
             // The effect is spawned under the main camera, 0.2 below and 0.8 ahead of it, and
             // destroyed after 2 s.
             ParticleSystem
-            particleSystem = Object.Instantiate<ParticleSystem>(this.effect, Camera.main.transform);
+            particleSystem = Object.Instantiate(this.effect, Camera.main.transform);
             particleSystem.transform.localPosition = Vector3.zero;
             particleSystem.transform.position -= Vector3.up * 0.2f;
             particleSystem.transform.position += Vector3.forward * 0.8f;
