@@ -104,8 +104,6 @@ public class CamFollowSimple : MonoBehaviour
     /// </summary>
     public void SetOffsetZ(float val)
     {
-        Vector3 vector = this.offset;
-        vector.z = val;
-        this.offset = vector;
+        this.offset.z = val;
     }
 }

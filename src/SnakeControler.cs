@@ -86,8 +86,8 @@ public class SnakeControler : MonoBehaviour
             if (this.drag.magnitude > 0f)
                 this.direction = -this.drag.normalized;
         }
-        // 57.29578 converts radians to degrees. For example, heading (0, 1) gives 90° around z.
-        float angle = Mathf.Atan2(this.direction.y, this.direction.x) * 57.29578f;
+        // Rad2Deg converts radians to degrees. For example, heading (0, 1) gives 90° around z.
+        float angle = Mathf.Atan2(this.direction.y, this.direction.x) * Mathf.Rad2Deg;
         this.transform.rotation = Quaternion.AngleAxis(angle, Vector3.forward);
     }
 

@@ -130,6 +130,7 @@ namespace UnityEngine
         public static int Clamp(int value, int min, int max) => Math.Max(min, Math.Min(max, value));
         public static int RoundToInt(float f) => (int)Math.Round(f);
         public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
+        public const float Rad2Deg = (float)(180 / Math.PI);
     }
 
     public static class Random
