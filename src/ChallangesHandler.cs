@@ -22,7 +22,7 @@ public class ChallangesHandler : MonoBehaviour {
 
   public static int unlockedChallenges = 0;
   private Transform challengeSlide;
-  private TimeSpan tsp;
+  private TimeSpan timeLeft;
   public int challengeCollectIndex = 0;
   private int collected = 0;
   private Color nocolor = Color.black;
@@ -84,8 +84,8 @@ public class ChallangesHandler : MonoBehaviour {
 
     if (_challanges[challengeLevel].timeToSurvive > 0) {
       // Example: 90 seconds gives 00:01:30.
-      tsp = new TimeSpan(0, 0, _challanges[challengeLevel].timeToSurvive);
-      timerTxt.text = tsp.ToString();
+      timeLeft = new TimeSpan(0, 0, _challanges[challengeLevel].timeToSurvive);
+      timerTxt.text = timeLeft.ToString();
       // InvokeRepeating and CancelInvoke find the method by its name string, so renaming RunTimer
       // or the validators silently stops them.
       InvokeRepeating("RunTimer", 1f, 1f);
@@ -108,10 +108,10 @@ public class ChallangesHandler : MonoBehaviour {
   private void RunTimer() {
     ingameDetail.text = "Survive for " + _challanges[challengeLevel].timeToSurvive + " seconds";
     TimeSpan t = TimeSpan.FromSeconds(1);
-    tsp -= t;
-    timerTxt.text = tsp.ToString();
+    timeLeft -= t;
+    timerTxt.text = timeLeft.ToString();
 
-    if (tsp.TotalSeconds <= 0) {
+    if (timeLeft.TotalSeconds <= 0) {
       completeEffect.SetActive(true);
       StoreManager.AddCoins(50, true);
       CancelInvoke("RunTimer");

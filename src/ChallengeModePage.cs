@@ -55,13 +55,13 @@ public class ChallengeModePage : MonoBehaviour {
   }
 
   private bool IsAllUnlocked() {
-    bool a = true;
+    bool allUnlocked = true;
     for (int i = 0; i < allbtns.Length; i++) {
       if (!allbtns[i].interactable) {
-        a = false;
+        allUnlocked = false;
       }
     }
-    return a;
+    return allUnlocked;
   }
 
   void Update() {

@@ -7,16 +7,16 @@ public class Destroyer : MonoBehaviour {
 
   }
 
-  void OnTriggerEnter(Collider cold) {
+  void OnTriggerEnter(Collider other) {
     // Only these tags are despawned, and only when they carry an Obstacle.
-    if (cold.CompareTag("Obstacle") || cold.CompareTag("Booster") || cold.CompareTag("Coin")) {
-      if (cold.GetComponent<ColorTunnel.Obstacle>()) {
-        cold.GetComponent<ColorTunnel.Obstacle>().DespawnMe();
+    if (other.CompareTag("Obstacle") || other.CompareTag("Booster") || other.CompareTag("Coin")) {
+      if (other.GetComponent<ColorTunnel.Obstacle>()) {
+        other.GetComponent<ColorTunnel.Obstacle>().DespawnMe();
       }
     }
   }
 
-  private void OnCollisionEnter2D(Collision2D cold) {
+  private void OnCollisionEnter2D(Collision2D other) {
 
   }
 }

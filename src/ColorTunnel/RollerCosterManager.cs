@@ -68,20 +68,20 @@ namespace ColorTunnel
 
         public static RollerCosterManager Instance = null;
 
-        private static int val;
+        private static int score;
 
         public static int Score
         {
             get
             {
-                return RollerCosterManager.val;
+                return RollerCosterManager.score;
             }
             set
             {
-                RollerCosterManager.val = value;
+                RollerCosterManager.score = value;
                 // The setter also writes UI text field 5, so UIHandler.Instance must exist before
                 // Score is assigned.
-                UIHandler.Instance.textfields[5].text = RollerCosterManager.val.ToString();
+                UIHandler.Instance.textfields[5].text = RollerCosterManager.score.ToString();
             }
         }
 
@@ -142,13 +142,13 @@ namespace ColorTunnel
             }
             // Cleared every frame so that one release moves the ball only once.
             this.dragDiff = Vector3.zero;
-            Vector4 vector = this.curveMat.GetVector("_QOffset");
+            Vector4 offset = this.curveMat.GetVector("_QOffset");
             // Eases toward the target at deltaTime * 0.5 per frame. The ball materials get the
             // same value, computed from curveMat's offset, so they follow the tunnel bend.
-            this.curveMat.SetVector("_QOffset", Vector4.Lerp(vector, this.targetVector, Time.deltaTime * 0.5f));
-            foreach (Material obj in this.ballMats)
+            this.curveMat.SetVector("_QOffset", Vector4.Lerp(offset, this.targetVector, Time.deltaTime * 0.5f));
+            foreach (Material mat in this.ballMats)
             {
-                obj.SetVector("_QOffset", Vector4.Lerp(vector, this.targetVector, Time.deltaTime * 0.5f));
+                mat.SetVector("_QOffset", Vector4.Lerp(offset, this.targetVector, Time.deltaTime * 0.5f));
             }
         }
 

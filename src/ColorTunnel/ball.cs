@@ -46,7 +46,7 @@ namespace ColorTunnel
             _renderer.material = GameManager.Instance.ballMats[skinIndex];
         }
 
-        void OnTriggerEnter(Collider cold)
+        void OnTriggerEnter(Collider other)
         {
         }
 
